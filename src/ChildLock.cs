@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ChildLock
+{
+	public static void Enable()
+	{
+		var setup = new AndroidJavaClass("com.QualeZa.UnityPlugin.ChildLock.Setup");
+		setup.CallStatic("Enable");
+	}
+	
+	public static void Disable()
+	{
+		var setup = new AndroidJavaClass("com.QualeZa.UnityPlugin.ChildLock.Setup");
+		setup.CallStatic("Disable");
+	}
+}

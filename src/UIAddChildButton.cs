@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker found by UIAccountSelectRightBottomButton through FindObjectsOfType.
+/// </summary>
+public class UIAddChildButton : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+
+	void Update () 
+	{
+	}
+}

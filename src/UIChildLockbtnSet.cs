@@ -1,0 +1,6 @@
+using UnityEngine;
+public class UIChildLockbtnSet : MonoBehaviour 
+{
+	public UISprite sprite;
+
+}

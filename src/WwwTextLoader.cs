@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// WWW加载文本实现
+/// </summary>
+public class WwwTextLoader : WwwLoaderBase<WwwTextLoader, string>
+{
+}
