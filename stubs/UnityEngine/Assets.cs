@@ -71,7 +71,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Resources
+    public static partial class Resources
     {
         static readonly Dictionary<string, Object> mLoaded = new Dictionary<string, Object>();
 
@@ -138,12 +138,12 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { mEntries.Clear(); }
     }
 
-    public sealed class GUILayoutOption
+    public sealed partial class GUILayoutOption
     {
     }
 
     /// <summary>Immediate-mode GUI; the host types into the text field and presses buttons by label.</summary>
-    public static class GUILayout
+    public static partial class GUILayout
     {
         public delegate void WindowFunction(int id);
 

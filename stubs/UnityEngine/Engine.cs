@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public static class Engine
+    public static partial class Engine
     {
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         static readonly List<Object> mPendingDestroys = new List<Object>();
@@ -204,12 +204,12 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
+    public partial class YieldInstruction
     {
     }
 
     /// <summary>A running coroutine; yielding it waits until it ends.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -228,7 +228,7 @@ namespace UnityEngine
     }
 
     /// <summary>Waits the given seconds of game time.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed partial class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
 

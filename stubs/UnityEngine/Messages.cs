@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    static class Messages
+    static partial class Messages
     {
         static readonly Dictionary<(Type, string, int), MethodInfo> mCache = new Dictionary<(Type, string, int), MethodInfo>();
 

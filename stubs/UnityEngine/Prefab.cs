@@ -11,7 +11,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    static class Prefab
+    static partial class Prefab
     {
         static readonly Dictionary<GameObject, JsonElement> mLayouts = new Dictionary<GameObject, JsonElement>();
         static readonly Dictionary<string, Type> mTypes = new Dictionary<string, Type>();

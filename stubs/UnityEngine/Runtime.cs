@@ -6,7 +6,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public static class Time
+    public static partial class Time
     {
         /// <summary>Real seconds since the last frame times timeScale.</summary>
         public static float deltaTime { get; internal set; }
@@ -36,7 +36,7 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2,
     }
 
-    public static class Application
+    public static partial class Application
     {
         /// <summary>Android unless the host sets another.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
@@ -58,7 +58,7 @@ namespace UnityEngine
         public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); }
     }
 
-    public static class PlayerPrefs
+    public static partial class PlayerPrefs
     {
         static readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
 
@@ -92,7 +92,7 @@ namespace UnityEngine
         public static void Save() { }
     }
 
-    public static class Debug
+    public static partial class Debug
     {
         /// <summary>Whether this is a development build; set by the host.</summary>
         public static bool isDebugBuild { get; set; }
@@ -117,7 +117,7 @@ namespace UnityEngine
         Landscape = 3,
     }
 
-    public static class Screen
+    public static partial class Screen
     {
         public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToPortrait, autorotateToPortraitUpsideDown;
@@ -130,7 +130,7 @@ namespace UnityEngine
         Escape = 27,
     }
 
-    public static class Input
+    public static partial class Input
     {
         static readonly HashSet<KeyCode> mDown = new HashSet<KeyCode>();
 
@@ -142,13 +142,13 @@ namespace UnityEngine
         internal static void EndFrame() { mDown.Clear(); }
     }
 
-    public static class AudioListener
+    public static partial class AudioListener
     {
         public static float volume = 1;
     }
 
     /// <summary>The device plug-in bridge: no Java here, so each call is recorded.</summary>
-    public class AndroidJavaClass
+    public partial class AndroidJavaClass
     {
         /// <summary>Calls made, as "class.method(args)".</summary>
         public static readonly List<string> Calls = new List<string>();

@@ -146,7 +146,7 @@ namespace UnityEngine
     }
 
     /// <summary>Form fields, sent url-encoded.</summary>
-    public class WWWForm
+    public partial class WWWForm
     {
         readonly List<string> mFields = new List<string>();
 
