@@ -1,0 +1,10 @@
+/// <summary>
+/// 应用
+/// </summary>
+public class UIAppMenu : UILobbyMenu
+{
+    public UIAppMenu()
+    {
+        PrefabName = "LobbyItem";
+    }
+}
