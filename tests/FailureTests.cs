@@ -58,13 +58,14 @@ public class FailureTests : GameTest
         var log = Requests("log/Error").Single().Form;
         Assert.Equal(("404 Not Found", "WwwLoader"), (log["message"], log["tag"]));
 
+        var silent = new LoaderTests.SilentServer();
         var loader = WwwTextLoader.Create();
-        loader.Setup.BaseUrl = ServerDefine.GameServerHost + "none";
+        loader.Setup.BaseUrl = silent.Url;
         loader.Load();
         Frames(2);
         Application.internetReachability = NetworkReachability.NotReachable;
-        var handler = loader.GetComponent<WwwLoaderWriteLog>();
-        handler.Execuate(loader, new Exception("offline"));
+        silent.Dispose();
+        Until(() => !loader);
         Frames(3);
         Assert.Single(Requests("log/Error"));
     }
