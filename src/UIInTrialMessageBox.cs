@@ -13,7 +13,7 @@ public class UIInTrialMessageBox : MonoBehaviour
         var box = UIAlert.AddUIMessageBox("WWW/UIMessageBox");
         box.AddContent<UIMessageBoxTextContent>().Text = "您正在使用体验账号，请先注册。";
         var button = box.AddButton<UIMessageBoxButton>();
-        button.Text = "注册";
+        button.Text = "立即注册";
         button.OnClick += Register;
         box.Show();
     }
