@@ -17,7 +17,7 @@ public static class Example
     {
         Console.OutputEncoding = Encoding.UTF8;
         Engine.RegisterScene("AccountSelect", AccountSelect);
-        // The lobby issue registers Engine.RegisterScene("Lobby", ...) here.
+        Engine.RegisterScene("Lobby", () => Object.Instantiate(Resources.Load("Lobby")));
 
         GameServer.Server server = null;
         try { new HttpClient().GetAsync(ServerDefine.GameServerHost).Wait(); }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 通用界面：对话框、星星奖励框、信息框（按钮文字为空时用默认文字）
+/// 通用界面：对话框、星星奖励框、信息框、套餐详情框、商店购买框（按钮文字为空时用默认文字）
 /// </summary>
 public class CUIManager
 {
@@ -38,6 +38,28 @@ public class CUIManager
         var box = Box(parent, content);
         Button(box, okText, "确定").OnClick += onOk;
         box.Show();
+    }
+
+    /// <summary>
+    /// 套餐详情框：购买通知参数的接收者
+    /// </summary>
+    public void UIPackageDetailBox(UIShopConfirmBoxParameter param)
+    {
+        var box = Box(param.Parent.transform, "套餐《" + param.Attacher.Name + "》");
+        Button(box, null, "购买").OnClick += () => param.EventReceiver.SendMessage(param.CallWhenResult);
+        box.Show();
+    }
+
+    /// <summary>
+    /// 商店购买框
+    /// </summary>
+    public CUIPurchaseBuyingMessageBox UIShopConfirmBox(UIShopConfirmBoxParameter param)
+    {
+        var go = GameObject.Instantiate(Resources.Load("WWW/UIShopConfirmBox")) as GameObject;
+        go.transform.parent = param.Parent.transform;
+        var box = go.GetComponent<CUIPurchaseBuyingMessageBox>();
+        box.Param = param;
+        return box;
     }
 
     UIMessageBox Box(Transform parent, string content)
