@@ -18,7 +18,7 @@ public class PoolTests : GameTest
 
         Click(Daemon<CommonData>.Instance.UIContent(400004));
         Frames(3);
-        Assert.Single(Texts().Where(t => t == Daemon<CommonData>.Instance.UIContent(400003)));
+        Assert.Single(Texts(), t => t == Daemon<CommonData>.Instance.UIContent(400003));
         Assert.Empty(Requests("member/QueryMoney"));
 
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
