@@ -121,7 +121,7 @@ public class LoaderTests : GameTest
 
         void Accept(IAsyncResult r)
         {
-            try { lock (mClients) mClients.Add(mListener.EndAcceptSocket(r)); } catch (ObjectDisposedException) { }
+            try { lock (mClients) mClients.Add(mListener.EndAcceptSocket(r)); } catch (Exception) { }
         }
 
         public string Url { get { return "http://127.0.0.1:" + ((IPEndPoint)mListener.LocalEndpoint).Port + "/"; } }

@@ -64,11 +64,6 @@ namespace UnityEngine
         {
             return Engine.StartCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
     }
 
     public partial class Collider : Component
@@ -141,8 +136,6 @@ namespace UnityEngine
         }
 
         public void Translate(float x, float y, float z) { position = position + new Vector3(x, y, z); }
-
-        public void Translate(Vector3 translation) { position = position + translation; }
 
         /// <summary>The child by name or by a path of names joined with '/'.</summary>
         public Transform Find(string name)

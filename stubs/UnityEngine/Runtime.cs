@@ -69,13 +69,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { mValues[key] = value; }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return mValues.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        }
-
-        public static void SetInt(string key, int value) { mValues[key] = value; }
-
         public static float GetFloat(string key, float defaultValue = 0)
         {
             return mValues.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
@@ -85,11 +78,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return mValues.ContainsKey(key); }
 
-        public static void DeleteKey(string key) { mValues.Remove(key); }
-
         public static void DeleteAll() { mValues.Clear(); }
-
-        public static void Save() { }
     }
 
     public static partial class Debug
@@ -98,8 +87,6 @@ namespace UnityEngine
         public static bool isDebugBuild { get; set; }
 
         public static void Log(object message) { Console.WriteLine(message); }
-
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 

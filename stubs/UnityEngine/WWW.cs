@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public partial class WWW : IDisposable
+    public partial class WWW
     {
         static readonly HttpClient mClient = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
         static readonly List<WWW> mRunning = new List<WWW>();
@@ -141,8 +141,6 @@ namespace UnityEngine
         public Texture2D texture { get { return Texture2D.FromPng(bytes); } }
 
         public AssetBundle assetBundle { get { return new AssetBundle(bytes); } }
-
-        public void Dispose() { }
     }
 
     /// <summary>Form fields, sent url-encoded.</summary>
