@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MiniJSON;
+using WebService;
 /// <summary>
 /// Recharge flow: the child lock always comes first, and trial accounts must register before the
 /// recharge screen opens.
