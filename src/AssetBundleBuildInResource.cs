@@ -8,8 +8,11 @@ using UnityEngine;
 /// </summary>
 public class AssetBundleBuildInResource : AssetBundleResourceBase
 {
+	private AssetBundleProgress mProgress;
+
 	public override void Load()
 	{
+		mProgress = gameObject.AddComponent<AssetBundleProgress>();
 		StartCoroutine(LoadAsync());
 	}
 	
@@ -18,10 +21,14 @@ public class AssetBundleBuildInResource : AssetBundleResourceBase
 		// 等一帧：管理器在Load返回后才添加执行状态
 		yield return null;
 
+		var count = 0;
 		foreach(KeyValuePair<string,Type> pair in Requires)
 		{
 			var asset = Resources.Load(pair.Key,pair.Value);
 			SendMessageUpwards("OnReceiveResourceLoadedNotify", new KeyValuePair<string, UnityEngine.Object>(pair.Key, asset));
+
+			count ++;
+			mProgress.Value = (float)count / Requires.Count;
 		}
 		SendMessageUpwards("OnReceiveFinishLoadedNotify",this);
 	}

@@ -40,19 +40,23 @@ public class BundleTests : GameTest
         var other = new GameObject("o").AddComponent<AssetBundleManager>();
         other.OnFinishLoaded += () => failed++;
         other.AddResource(Param("None"));
+        var builtIn = new GameObject("b").AddComponent<AssetBundleManager>();
+        builtIn.OnFinishLoaded += () => finished++;
+        builtIn.AddResource(Param("Resource://ServerHost", true, "ServerHost"));
         manager.Load();
         other.Load();
+        builtIn.Load();
 
         Frames(1);
         Assert.Contains("正在更新资源…", Texts());
         manager.Clear();
         Frames(1);
         Assert.Equal(2, manager.transform.childCount);
-        Until(() => finished + failed == 2);
+        Until(() => finished + failed == 3);
 
-        Assert.Equal((1, 1, 1, 1), (finished, failed, Requests("AssetBundle/Version.xml").Length, Requests("AssetBundle/Only").Length));
+        Assert.Equal((2, 1, 1, 1), (finished, failed, Requests("AssetBundle/Version.xml").Length, Requests("AssetBundle/Only").Length));
         Assert.Equal((3, 77u), (bundle.LoadParam.Version, bundle.LoadParam.Crc));
         Assert.Equal("ServerHost=" + ServerDefine.GameServerHost + " Hi=hello Pic=5", string.Join(" ", loaded));
-        Assert.Equal(1f, manager.Progress());
+        Assert.Equal((1f, 1f), (manager.Progress(), builtIn.Progress()));
     }
 }

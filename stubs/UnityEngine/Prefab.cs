@@ -1,4 +1,4 @@
-// Part of the engine stand-in: prefabs in the stand-in's own plain JSON layout (see DESIGN.md).
+// Engine stand-in: a prefab is JSON {"name","active","components":{"Type":{"field":value or "child/path"}},"children":[..]}.
 // A loaded prefab is an asset outside the scene; Instantiate builds its tree afresh, sets the
 // fields, names the root "<name>(Clone)" and only then calls Awake on each component in tree order.
 using System;
