@@ -46,7 +46,7 @@ public class AssetBundleResource : AssetBundleResourceBase
 			{
 				throw new Exception(string.Format("AssetBundle : Require Type Not Found : {0}",typeName));
 			}
-            Requires.Add(name, type);
+            Requires[name] = type;
 		}
 	}
 	

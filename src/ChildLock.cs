@@ -4,13 +4,13 @@ public class ChildLock
 {
 	public static void Enable()
 	{
-		var setup = new AndroidJavaClass("com.QualeZa.UnityPlugin.ChildLock.Setup");
-		setup.CallStatic("Enable");
+		using(var setup = new AndroidJavaClass("com.QualeZa.UnityPlugin.ChildLock.Setup"))
+			setup.CallStatic("Enable");
 	}
 	
 	public static void Disable()
 	{
-		var setup = new AndroidJavaClass("com.QualeZa.UnityPlugin.ChildLock.Setup");
-		setup.CallStatic("Disable");
+		using(var setup = new AndroidJavaClass("com.QualeZa.UnityPlugin.ChildLock.Setup"))
+			setup.CallStatic("Disable");
 	}
 }

@@ -10,12 +10,19 @@ public class UIChildPhoto : MonoBehaviour
     public string Sex;
     public string Url;
 
+    private Material mMaterial;
+
     void Start () 
     {
         Initial();
 
         QueryChildPhoto();
 	}
+
+    void OnDestroy()
+    {
+        Destroy(mMaterial);
+    }
 
     protected virtual void Initial()
     {
@@ -54,13 +61,15 @@ public class UIChildPhoto : MonoBehaviour
 			return;
 		}
 		
-        // Each loaded image gets a new material. Only _MainTex changes, and the existing _AlphaTex
-        // mask is kept.
+        // Each loaded image gets a new material, freed with the one before it or at destroy. Only
+        // _MainTex changes, and the existing _AlphaTex mask is kept.
         Material mat = new Material(Shader.Find("Custom/Custom - MaskClipShader (AlphaClip)"));
         mat.SetTexture("_MainTex", image);
         mat.SetTexture("_AlphaTex", won.material.GetTexture("_AlphaTex"));
 
         won.material = mat;
+        Destroy(mMaterial);
+        mMaterial = mat;
     }
 
     void QueryChildPhoto()

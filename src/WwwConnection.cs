@@ -103,6 +103,7 @@ public class WwwConnection : MonoBehaviourCoroutine
         {
             if (mIsTimeOut)
             {
+                mRequest.Dispose();
                 mRequest = null;
 
                 throw new System.Exception("Connection Time Out");
@@ -119,6 +120,7 @@ public class WwwConnection : MonoBehaviourCoroutine
 
             Logger.v(string.Format("{0} => {1}", mRequest.url, message));
 
+            mRequest.Dispose();
             mRequest = null;
 
             throw new System.Exception(message);

@@ -28,6 +28,7 @@ public class BundleTests : GameTest
         }
         Reply("AssetBundle/T", zip.ToArray());
         Reply("AssetBundle/Only", zip.ToArray());
+        Reply("AssetBundle/Dup", zip.ToArray());
         var loaded = new List<string>();
         int finished = 0, failed = 0;
         var manager = new GameObject("m").AddComponent<AssetBundleManager>();
@@ -40,6 +41,7 @@ public class BundleTests : GameTest
         var other = new GameObject("o").AddComponent<AssetBundleManager>();
         other.OnFinishLoaded += () => failed++;
         other.AddResource(Param("None"));
+        other.AddResource(Param("Dup", true, "Pic")); // the manifest names it too
         var builtIn = new GameObject("b").AddComponent<AssetBundleManager>();
         builtIn.OnFinishLoaded += () => finished++;
         builtIn.AddResource(Param("Resource://ServerHost", true, "ServerHost"));

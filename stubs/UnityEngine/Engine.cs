@@ -156,7 +156,8 @@ namespace UnityEngine
                 Objects.Remove(go);
                 return;
             }
-            var component = (Component)obj;
+            var component = obj as Component;
+            if (component == null) { obj.destroyed = true; return; }
             var behaviour = component as MonoBehaviour;
             if (behaviour != null && behaviour.awoken) Messages.Call(behaviour, "OnDestroy");
             if (!(component is Transform)) component.gameObject.components.Remove(component);

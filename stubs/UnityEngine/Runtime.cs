@@ -135,7 +135,7 @@ namespace UnityEngine
     }
 
     /// <summary>The device plug-in bridge: no Java here, so each call is recorded.</summary>
-    public partial class AndroidJavaClass
+    public partial class AndroidJavaClass : IDisposable
     {
         /// <summary>Calls made, as "class.method(args)".</summary>
         public static readonly List<string> Calls = new List<string>();
@@ -148,5 +148,8 @@ namespace UnityEngine
         {
             Calls.Add(mClassName + "." + methodName + "(" + string.Join(",", args) + ")");
         }
+
+        /// <summary>Releases the class reference; nothing is held here.</summary>
+        public void Dispose() { }
     }
 }

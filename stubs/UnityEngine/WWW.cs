@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -18,6 +19,7 @@ namespace UnityEngine
         static readonly List<WWW> mRunning = new List<WWW>();
         static readonly Dictionary<string, byte[]> mCache = new Dictionary<string, byte[]>();
 
+        readonly CancellationTokenSource mAbort = new CancellationTokenSource();
         Task<(byte[] data, string error)> mTask;
         volatile float mDownloaded;
         byte[] mBytes;
@@ -80,7 +82,7 @@ namespace UnityEngine
                             request.Headers.TryAddWithoutValidation((string)h.Key, (string)h.Value);
                     }
                 }
-                using (var response = await mClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
+                using (var response = await mClient.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, mAbort.Token))
                 {
                     var length = response.Content.Headers.ContentLength ?? 0;
                     var body = new MemoryStream();
@@ -88,7 +90,7 @@ namespace UnityEngine
                     {
                         var buffer = new byte[8192];
                         int read;
-                        while ((read = await stream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                        while ((read = await stream.ReadAsync(buffer, 0, buffer.Length, mAbort.Token)) > 0)
                         {
                             body.Write(buffer, 0, read);
                             if (length > 0) mDownloaded = Math.Min(0.99f, (float)body.Length / length);
@@ -126,6 +128,13 @@ namespace UnityEngine
                     www.progress = www.mDownloaded;
                 }
             }
+        }
+
+        /// <summary>Aborts the download and drops it from the frame loop.</summary>
+        public void Dispose()
+        {
+            mAbort.Cancel();
+            lock (mRunning) mRunning.Remove(this);
         }
 
         internal static void ClearCache()
