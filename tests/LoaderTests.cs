@@ -112,6 +112,7 @@ public class LoaderTests : GameTest
     {
         readonly TcpListener mListener = new TcpListener(IPAddress.Loopback, 0);
         readonly List<Socket> mClients = new List<Socket>();
+        bool mClosed;
 
         public SilentServer()
         {
@@ -121,14 +122,19 @@ public class LoaderTests : GameTest
 
         void Accept(IAsyncResult r)
         {
-            try { lock (mClients) mClients.Add(mListener.EndAcceptSocket(r)); } catch (Exception) { }
+            try
+            {
+                var client = mListener.EndAcceptSocket(r);
+                lock (mClients) { if (mClosed) client.Close(); else mClients.Add(client); }
+            }
+            catch (Exception) { }
         }
 
         public string Url { get { return "http://127.0.0.1:" + ((IPEndPoint)mListener.LocalEndpoint).Port + "/"; } }
 
         public void Dispose()
         {
-            lock (mClients) mClients.ForEach(c => c.Close());
+            lock (mClients) { mClosed = true; mClients.ForEach(c => c.Close()); }
             mListener.Stop();
         }
     }
