@@ -96,8 +96,7 @@ public class ChildLockControl : MonoBehaviour
 		{
 			if(AnsInput.text.Length != 0)
 			{
-				string tmp = AnsInput.text.Substring(0,AnsInput.text.Length-1);
-				AnsInput.text = tmp;
+				AnsInput.text = AnsInput.text.Substring(0,AnsInput.text.Length-1);
 			}
 		}
 		

@@ -306,7 +306,7 @@ public class UIAccountSelect : UIFlowChildLock
 		loader.Setup.BaseUrl = ServerDefine.GameServerHost + "lobby/UpdateLoginRecord";
 		// params holds JSON such as {"MemberID":"<uid>"}.
 		loader.Setup.Post.Add("params", jsonString);
-		var manualRetryHandler = loader.AddExceptionHandler<UIWwwLoaderManualRetry>();
+		loader.AddExceptionHandler<UIWwwLoaderManualRetry>();
 		loader.OnLoadedFinish += ShowLoginReward;
 		loader.AddLoading<UIWwwLoading>();
 		

@@ -137,7 +137,7 @@ public abstract class IWwwLoaderBase<TDerived, TResult> : WwwLoaderBase
     public void AddLoading<T>(string message = null) where T : UIWwwLoading
     {
         // Only a loader that called this shows a loading UI; Show and Hide do nothing otherwise.
-        mUILoading = (UIWwwLoading)UIAlert.AddUILoading<T>();
+        mUILoading = UIAlert.AddUILoading<T>();
 
         if (message != null)
         {
